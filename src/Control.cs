@@ -346,11 +346,14 @@ public virtual void Save(){
 	}
 
 	/// <summary>
-	/// Caches the objects Check needs before any Check runs.
+	/// Caches the objects Check needs, and the cameras, before any Check runs.
 	/// </summary>
 	public virtual void Main (){
 		elevator03 = GameObject.Find("Elevator03");
 		ei01 = GameObject.Find("ElevatorIndicator001");
 		ei02 = GameObject.Find("ElevatorIndicator002");
+		playerCamera = Camera.main;
+		menuCameraGameObject = GameObject.Find("MenuCamera");
+		menuCamera = (Camera)menuCameraGameObject.GetComponent(typeof(Camera));
 	}
 }

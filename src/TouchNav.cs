@@ -449,6 +449,19 @@ public partial class TouchNav : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Casts the crosshair ray and clicks an object tagged "Interactive" within 3 units.
+	/// </summary>
+	public virtual void interactWith()
+	{
+		ray = Control.playerCamera.ScreenPointToRay(screenCenter);
+
+		if (Physics.Raycast(ray, out hit, 3f) && ((Component)hit.transform).tag == "Interactive")
+		{
+			hit.transform.gameObject.SendMessage("OnMouseDown");
+		}
+	}
+
 	public virtual void Main()
 	{
 	}
