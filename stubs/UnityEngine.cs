@@ -29,7 +29,7 @@ namespace UnityEngine
 		/// Update on the enabled ones, then one step of each coroutine running before the frame.</summary>
 		public static void Frame(){
 			IEnumerator[] running = coroutines.ToArray();
-			MonoBehaviour[] behaviours = objects.ToArray().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
+			MonoBehaviour[] behaviours = objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
 			foreach (MonoBehaviour b in behaviours.Where(b => !b.awoken)){ b.awoken = true; Call(b, "Main"); }
 			foreach (MonoBehaviour b in behaviours.Where(b => !b.started && b.enabled)){ b.started = true; Call(b, "Start"); }
 			foreach (MonoBehaviour b in behaviours.Where(b => b.enabled)) Call(b, "Update");
