@@ -103,15 +103,17 @@ public class Control : MonoBehaviour
 		
 		//Peramid Base Power Up
 		if (RuntimeServices.ToBool(Sphere[1]) && RuntimeServices.ToBool(Sphere[2]) && RuntimeServices.ToBool(Sphere[3]) && RuntimeServices.ToBool(Sphere[4]) && RuntimeServices.ToBool(Sphere[5]) && RuntimeServices.ToBool(Sphere[6])){
-			peramidPowered = true;
-			elevator03.audio.Play();
-			// Snapping to a fixed start height before the relative move keeps repeated moves from
-			// drifting, e.g. -6.2 - 5.9 = -12.1.
-			var temp02 = elevator03.transform.position;
-        	temp02.y = -6.2f;
-       		elevator03.transform.position = temp02;
-			ScriptMove l = (ScriptMove)GameObject.Find("Elevator03").GetComponent(typeof(ScriptMove));
-			StartCoroutine_Auto(l.SmoothMove(new Vector3(0, -5.9f, 0), 6.0f));
+			if (!peramidPowered){
+				peramidPowered = true;
+				elevator03.audio.Play();
+				// Snapping to a fixed start height before the relative move keeps repeated moves from
+				// drifting, e.g. -6.2 - 5.9 = -12.1.
+				var temp02 = elevator03.transform.position;
+				temp02.y = -6.2f;
+				elevator03.transform.position = temp02;
+				ScriptMove l = (ScriptMove)GameObject.Find("Elevator03").GetComponent(typeof(ScriptMove));
+				StartCoroutine_Auto(l.SmoothMove(new Vector3(0, -5.9f, 0), 6.0f));
+			}
 		}
 		else if (peramidPowered){
 			peramidPowered = false;

@@ -93,7 +93,7 @@ public partial class TouchNav : MonoBehaviour
 
 		character = (CharacterController)((Component)this).GetComponent(typeof(CharacterController));
 
-		screenCenter = new Vector2(Screen.currentResolution.width / 2, Screen.currentResolution.height / 2);
+		screenCenter = new Vector2(Screen.width / 2, Screen.height / 2);
 
 		if (Screen.dpi > 0)
 		{
@@ -287,9 +287,9 @@ public partial class TouchNav : MonoBehaviour
 						rightFingerID = (object)(-1);
 						rightFingerInput = new Vector2(0f, 0f);
 
-						// A release counts as a tap when |dx + dy| / GUIscale is under 10. At
-						// GUIscale 1.5 that is an offset under 15 pixels.
-						if (!(Mathf.Abs(rightFingerCenter.x - touch.position.x + (rightFingerCenter.y - touch.position.y)) / GUIscale >= 10f))
+						// A release counts as a tap when its distance from where the finger came
+						// down, over GUIscale, is under 10. At GUIscale 1.5 that is under 15 pixels.
+						if (!((rightFingerCenter - touch.position).magnitude / GUIscale >= 10f))
 						{
 							interactWith();
 						}
@@ -365,7 +365,7 @@ public partial class TouchNav : MonoBehaviour
 					leftFingerID = (object)(-1);
 					leftFingerInput = new Vector2(0f, 0f);
 
-					if (!(Mathf.Abs(leftFingerCenter.x - touch.position.x + (leftFingerCenter.y - touch.position.y)) / GUIscale >= 10f))
+					if (!((leftFingerCenter - touch.position).magnitude / GUIscale >= 10f))
 					{
 						interactWith();
 					}
@@ -377,7 +377,7 @@ public partial class TouchNav : MonoBehaviour
 				rightFingerID = (object)(-1);
 				rightFingerInput = new Vector2(0f, 0f);
 
-				if (!(Mathf.Abs(rightFingerCenter.x - touch.position.x + (rightFingerCenter.y - touch.position.y)) / GUIscale >= 10f))
+				if (!((rightFingerCenter - touch.position).magnitude / GUIscale >= 10f))
 				{
 					interactWith();
 				}
@@ -431,7 +431,7 @@ public partial class TouchNav : MonoBehaviour
 
 			if (!Control.inMenu)
 			{
-				cameraPivot.localRotation = Quaternion.Slerp(cameraPivot.localRotation, Quaternion.Euler(cameraPivot.localRotation.x - rotationY, 0f, 0f), 0.2f);
+				cameraPivot.localRotation = Quaternion.Slerp(cameraPivot.localRotation, Quaternion.Euler(0f - rotationY, 0f, 0f), 0.2f);
 			}
 
 			// Sideways input is halved, so strafing is slower than walking forward.

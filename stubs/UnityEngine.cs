@@ -310,17 +310,10 @@ namespace UnityEngine
 		public static Touch[] touches = new Touch[0];
 	}
 
-	public struct Resolution
-	{
-		public int width, height;
-	}
-
 	public static class Screen
 	{
 		public static int width = 800, height = 480;
 		public static float dpi;
-
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 	}
 
 	public static class Time
@@ -332,7 +325,6 @@ namespace UnityEngine
 	{
 		public const float Rad2Deg = (float)(180 / Math.PI);
 
-		public static float Abs(float f){ return Math.Abs(f); }
 		public static float Clamp(float value, float min, float max){ return Math.Max(min, Math.Min(max, value)); }
 
 		public static float SmoothStep(float from, float to, float t){

@@ -70,6 +70,11 @@ public class ControlTests : SceneTest
 		Frames(370);
 		Assert.Equal(-12.1f, Height("Elevator03"), 4);
 
+		Find("Elevator03").audio.isPlaying = false;
+		control.Check();
+		Assert.False(Find("Elevator03").audio.isPlaying);
+		Assert.Equal(-12.1f, Height("Elevator03"), 4);
+
 		Control.Sphere = On(1, 2, 3, 4, 5);
 		control.Check();
 		Assert.False(Control.peramidPowered);
