@@ -22,10 +22,10 @@ public class fps : MonoBehaviour
 
     public virtual void Start()
     {
-        if (!(bool)((UnityEngine.Object)((Component)this).guiText))
+        if (!guiText)
         {
-            UnityEngine.MonoBehaviour.print((object)"FramesPerSecond needs a GUIText component!");
-            ((Behaviour)this).enabled = false;
+            print("FramesPerSecond needs a GUIText component!");
+            enabled = false;
         }
         else
         {
@@ -48,7 +48,7 @@ public class fps : MonoBehaviour
         if (!(timeleft > 0f))
         {
 
-            ((Component)this).guiText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, (accum / (float)frames).ToString("f2"));
+            guiText.text = (accum / frames).ToString("f2");
 
             timeleft = updateInterval;
 

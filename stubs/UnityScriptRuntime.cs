@@ -26,10 +26,6 @@ namespace Boo.Lang.Runtime
 			if (IsNumber(a) && IsNumber(b)) return Convert.ToDouble(a) == Convert.ToDouble(b);
 			return a.Equals(b);
 		}
-
-		public static string op_Addition(string a, string b){
-			return a + b;
-		}
 	}
 }
 
