@@ -89,9 +89,9 @@ public partial class TouchNav : MonoBehaviour
 	public virtual void Start()
 	{
 
-		thisTransform = (Transform)((Component)this).GetComponent(typeof(Transform));
+		thisTransform = (Transform)GetComponent(typeof(Transform));
 
-		character = (CharacterController)((Component)this).GetComponent(typeof(CharacterController));
+		character = (CharacterController)GetComponent(typeof(CharacterController));
 
 		screenCenter = new Vector2(Screen.width / 2, Screen.height / 2);
 
@@ -139,7 +139,7 @@ public partial class TouchNav : MonoBehaviour
 		buttonMenu.pixelInset = inset;
 
 		// Read after the menu height is scaled, so the offset uses the scaled size.
-		float menuY = (float)Screen.height - buttonMenu.pixelInset.height;
+		float menuY = Screen.height - buttonMenu.pixelInset.height;
 
 		inset = buttonMenu.pixelInset;
 		inset.y = menuY;
@@ -155,11 +155,11 @@ public partial class TouchNav : MonoBehaviour
 	public virtual void hideGUI()
 	{
 
-		((GUITexture)((Component)buttonBack).GetComponent(typeof(GUITexture))).enabled = false;
+		((GUITexture)buttonBack.GetComponent(typeof(GUITexture))).enabled = false;
 
-		((GUITexture)((Component)buttonForward).GetComponent(typeof(GUITexture))).enabled = false;
+		((GUITexture)buttonForward.GetComponent(typeof(GUITexture))).enabled = false;
 
-		((GUITexture)((Component)buttonRun).GetComponent(typeof(GUITexture))).enabled = false;
+		((GUITexture)buttonRun.GetComponent(typeof(GUITexture))).enabled = false;
 	}
 
 	public virtual void setGUI()
@@ -176,23 +176,23 @@ public partial class TouchNav : MonoBehaviour
 
 		if (Control.simpleControls)
 		{
-			((GUITexture)((Component)buttonBack).GetComponent(typeof(GUITexture))).enabled = true;
+			((GUITexture)buttonBack.GetComponent(typeof(GUITexture))).enabled = true;
 
-			((GUITexture)((Component)buttonForward).GetComponent(typeof(GUITexture))).enabled = true;
+			((GUITexture)buttonForward.GetComponent(typeof(GUITexture))).enabled = true;
 
-			((GUITexture)((Component)buttonRun).GetComponent(typeof(GUITexture))).enabled = true;
+			((GUITexture)buttonRun.GetComponent(typeof(GUITexture))).enabled = true;
 
-			((GUITexture)((Component)buttonMenu).GetComponent(typeof(GUITexture))).enabled = true;
+			((GUITexture)buttonMenu.GetComponent(typeof(GUITexture))).enabled = true;
 		}
 		else
 		{
-			((GUITexture)((Component)buttonBack).GetComponent(typeof(GUITexture))).enabled = false;
+			((GUITexture)buttonBack.GetComponent(typeof(GUITexture))).enabled = false;
 
-			((GUITexture)((Component)buttonForward).GetComponent(typeof(GUITexture))).enabled = false;
+			((GUITexture)buttonForward.GetComponent(typeof(GUITexture))).enabled = false;
 
-			((GUITexture)((Component)buttonRun).GetComponent(typeof(GUITexture))).enabled = false;
+			((GUITexture)buttonRun.GetComponent(typeof(GUITexture))).enabled = false;
 
-			((GUITexture)((Component)buttonMenu).GetComponent(typeof(GUITexture))).enabled = true;
+			((GUITexture)buttonMenu.GetComponent(typeof(GUITexture))).enabled = true;
 		}
 	}
 
@@ -210,7 +210,7 @@ public partial class TouchNav : MonoBehaviour
 
 			// The menu opens when the touch is released. The same touch is still handled by the
 			// movement code below.
-			if (((GUIElement)buttonMenu).HitTest((Vector3)touch.position) && touch.phase == TouchPhase.Ended)
+			if (buttonMenu.HitTest(touch.position) && touch.phase == TouchPhase.Ended)
 			{
 				tGO = GameObject.Find("VisualMenu");
 				allRenderers = tGO.GetComponentsInChildren<Renderer>();
@@ -224,8 +224,8 @@ public partial class TouchNav : MonoBehaviour
 				}
 				Control.inMenu = true;
 
-				((Behaviour)((Component)Control.playerCamera).camera).enabled = false;
-				((Behaviour)Control.menuCamera).enabled = true;
+				Control.playerCamera.camera.enabled = false;
+				Control.menuCamera.enabled = true;
 
 				hideGUI();
 			}
@@ -237,23 +237,23 @@ public partial class TouchNav : MonoBehaviour
 
 					// With simple controls the left fifth of the screen holds the buttons. Each
 					// walk value set here stays until a touch ends in that fifth.
-					if (!(touch.position.x >= (float)(Screen.width / 5)))
+					if (touch.position.x < Screen.width / 5)
 					{
-						leftFingerID = (object)touch.fingerId;
+						leftFingerID = touch.fingerId;
 
-						if (((GUIElement)buttonForward).HitTest((Vector3)touch.position))
+						if (buttonForward.HitTest(touch.position))
 						{
 							leftFingerInput.y = 0.35f;
 							continue;
 						}
 
-						if (((GUIElement)buttonBack).HitTest((Vector3)touch.position))
+						if (buttonBack.HitTest(touch.position))
 						{
 							leftFingerInput.y = -0.35f;
 							continue;
 						}
 
-						if (((GUIElement)buttonRun).HitTest((Vector3)touch.position))
+						if (buttonRun.HitTest(touch.position))
 						{
 							leftFingerInput.y = 1f;
 						}
@@ -261,35 +261,35 @@ public partial class TouchNav : MonoBehaviour
 						continue;
 					}
 
-					rightFingerID = (object)touch.fingerId;
+					rightFingerID = touch.fingerId;
 
 					rightFingerCenter = touch.position;
 				}
 				else if (touch.phase == TouchPhase.Moved)
 				{
 
-					if (RuntimeServices.EqualityOperator(rightFingerID, (object)touch.fingerId))
+					if (RuntimeServices.EqualityOperator(rightFingerID, touch.fingerId))
 					{
 						rightFingerInput = touch.deltaPosition * Time.smoothDeltaTime;
 					}
 				}
 				else if (touch.phase == TouchPhase.Stationary)
 				{
-					if (!(touch.position.x <= (float)(Screen.width / 5)))
+					if (touch.position.x > Screen.width / 5)
 					{
 						rightFingerInput = new Vector2(0f, 0f);
 					}
 				}
 				else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 				{
-					if (!(touch.position.x <= (float)(Screen.width / 5)))
+					if (touch.position.x > Screen.width / 5)
 					{
-						rightFingerID = (object)(-1);
+						rightFingerID = -1;
 						rightFingerInput = new Vector2(0f, 0f);
 
 						// A release counts as a tap when its distance from where the finger came
 						// down, over GUIscale, is under 10. At GUIscale 1.5 that is under 15 pixels.
-						if (!((rightFingerCenter - touch.position).magnitude / GUIscale >= 10f))
+						if ((rightFingerCenter - touch.position).magnitude / GUIscale < 10f)
 						{
 							interactWith();
 						}
@@ -303,15 +303,15 @@ public partial class TouchNav : MonoBehaviour
 			else if (touch.phase == TouchPhase.Began)
 			{
 				// Split screen: the left half moves the player and the right half looks.
-				if (!(touch.position.x >= (float)(Screen.width / 2)))
+				if (touch.position.x < Screen.width / 2)
 				{
-					leftFingerID = (object)touch.fingerId;
+					leftFingerID = touch.fingerId;
 
 					leftFingerCenter = touch.position;
 				}
 				else
 				{
-					rightFingerID = (object)touch.fingerId;
+					rightFingerID = touch.fingerId;
 
 					rightFingerCenter = touch.position;
 				}
@@ -319,9 +319,9 @@ public partial class TouchNav : MonoBehaviour
 			else if (touch.phase == TouchPhase.Moved)
 			{
 
-				if (!(touch.position.x >= (float)(Screen.width / 2)))
+				if (touch.position.x < Screen.width / 2)
 				{
-					if (RuntimeServices.EqualityOperator(leftFingerID, (object)touch.fingerId))
+					if (RuntimeServices.EqualityOperator(leftFingerID, touch.fingerId))
 					{
 						// Virtual stick measured from where the finger came down. At GUIscale 1.5,
 						// a 75 px drag gives 50 and an input length of 0.5. Anything past 150 px
@@ -339,7 +339,7 @@ public partial class TouchNav : MonoBehaviour
 				}
 				else
 				{
-					if (RuntimeServices.EqualityOperator(rightFingerID, (object)touch.fingerId))
+					if (RuntimeServices.EqualityOperator(rightFingerID, touch.fingerId))
 					{
 						rightFingerInput = touch.deltaPosition * Time.smoothDeltaTime;
 					}
@@ -347,7 +347,7 @@ public partial class TouchNav : MonoBehaviour
 			}
 			else if (touch.phase == TouchPhase.Stationary)
 			{
-				if (!(touch.position.x <= (float)(Screen.width / 2)))
+				if (touch.position.x > Screen.width / 2)
 				{
 					rightFingerInput = new Vector2(0f, 0f);
 				}
@@ -360,24 +360,24 @@ public partial class TouchNav : MonoBehaviour
 				}
 				// The left and right IDs are checked separately, so one release can end both and
 				// interact twice.
-				if (RuntimeServices.EqualityOperator((object)touch.fingerId, leftFingerID))
+				if (RuntimeServices.EqualityOperator(touch.fingerId, leftFingerID))
 				{
-					leftFingerID = (object)(-1);
+					leftFingerID = -1;
 					leftFingerInput = new Vector2(0f, 0f);
 
-					if (!((leftFingerCenter - touch.position).magnitude / GUIscale >= 10f))
+					if ((leftFingerCenter - touch.position).magnitude / GUIscale < 10f)
 					{
 						interactWith();
 					}
 				}
-				if (!RuntimeServices.EqualityOperator((object)touch.fingerId, rightFingerID))
+				if (!RuntimeServices.EqualityOperator(touch.fingerId, rightFingerID))
 				{
 					continue;
 				}
-				rightFingerID = (object)(-1);
+				rightFingerID = -1;
 				rightFingerInput = new Vector2(0f, 0f);
 
-				if (!((rightFingerCenter - touch.position).magnitude / GUIscale >= 10f))
+				if ((rightFingerCenter - touch.position).magnitude / GUIscale < 10f)
 				{
 					interactWith();
 				}
@@ -389,18 +389,18 @@ public partial class TouchNav : MonoBehaviour
 
 		if (Physics.Raycast(ray, out hit, 3f))
 		{
-			if (!string.IsNullOrEmpty(((Component)hit.transform).tag) && ((Component)hit.transform).tag == "Interactive")
+			if (!string.IsNullOrEmpty(hit.transform.tag) && hit.transform.tag == "Interactive")
 			{
-				((Component)icon.transform).renderer.materials[0].SetTextureOffset("_MainTex", new Vector2(0f, 0.5f));
+				icon.transform.renderer.materials[0].SetTextureOffset("_MainTex", new Vector2(0f, 0.5f));
 			}
 			else
 			{
-				((Component)icon.transform).renderer.materials[0].SetTextureOffset("_MainTex", new Vector2(0f, 0f));
+				icon.transform.renderer.materials[0].SetTextureOffset("_MainTex", new Vector2(0f, 0f));
 			}
 		}
 		else
 		{
-			((Component)icon.transform).renderer.materials[0].SetTextureOffset("_MainTex", new Vector2(0f, 0f));
+			icon.transform.renderer.materials[0].SetTextureOffset("_MainTex", new Vector2(0f, 0f));
 		}
 
 		if (!Control.inMenu)
@@ -415,7 +415,7 @@ public partial class TouchNav : MonoBehaviour
 				rotationX += rightFingerInput.x * 25 * Control.turnSpeed;
 			}
 
-			((Component)this).transform.rotation = Quaternion.Slerp(((Component)this).transform.rotation, Quaternion.Euler(0f, rotationX, 0f), 0.2f);
+			transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0f, rotationX, 0f), 0.2f);
 
 			if (Control.invertY)
 			{
@@ -427,7 +427,7 @@ public partial class TouchNav : MonoBehaviour
 			}
 
 			// Pitch stays within minimumY..maximumY, which is -20..20 by default.
-			rotationY = Mathf.Clamp(rotationY, (float)minimumY, (float)maximumY);
+			rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
 
 			if (!Control.inMenu)
 			{
@@ -456,7 +456,7 @@ public partial class TouchNav : MonoBehaviour
 	{
 		ray = Control.playerCamera.ScreenPointToRay(screenCenter);
 
-		if (Physics.Raycast(ray, out hit, 3f) && ((Component)hit.transform).tag == "Interactive")
+		if (Physics.Raycast(ray, out hit, 3f) && hit.transform.tag == "Interactive")
 		{
 			hit.transform.gameObject.SendMessage("OnMouseDown");
 		}
