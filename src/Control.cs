@@ -68,7 +68,7 @@ public class Control : MonoBehaviour
 	private GameObject ei02;
 	
 	private Renderer[] allRenderers;
-	private GameObject tGO;
+	private GameObject visualMenu;
 	/// <summary>
 	/// Re-evaluates every puzzle condition from the shared arrays, fires each one-shot event at
 	/// most once through its flag, then saves. Arrays are read from index 1 to 6, so each must hold
@@ -90,9 +90,9 @@ public class Control : MonoBehaviour
 		
 		//Lift peramid
 		if (RuntimeServices.ToBool(Sphere[2]) && RuntimeServices.ToBool(Sphere[3]) && RuntimeServices.ToBool(Sphere[6]) && !peramidUp){
-			GameObject pT;
-			pT = GameObject.Find("PeramidTop");
-			pT.audio.Play();
+			GameObject peramidTop;
+			peramidTop = GameObject.Find("PeramidTop");
+			peramidTop.audio.Play();
 			peramidUp = true;
 			ScriptMove k = (ScriptMove)GameObject.Find("PeramidTop").GetComponent(typeof(ScriptMove));
 			StartCoroutine_Auto(k.SmoothMove(new Vector3(0, 8, 0), 8.0f));
@@ -145,9 +145,9 @@ public class Control : MonoBehaviour
 		// 270 and not an equal angle such as -90 or 630.
 		if (RuntimeServices.EqualityOperator(SphereAngle[2], 270) && roomDoor01open && !roomDoor02open){
 			roomDoor02open = true;
-			GameObject rD;
-			rD = GameObject.Find("RoomDoor02");
-			rD.audio.Play();
+			GameObject roomDoor02;
+			roomDoor02 = GameObject.Find("RoomDoor02");
+			roomDoor02.audio.Play();
 			ScriptMove n = (ScriptMove)GameObject.Find("RoomDoor02").GetComponent(typeof(ScriptMove));
 			StartCoroutine_Auto(n.SmoothMove(new Vector3(1.4f, -4f, 0), 4.0f));
 		}
@@ -308,12 +308,12 @@ public virtual void Save(){
 	
 	// All three elevators must exist in the scene, or Find returns null and this throws before
 	// PlayerPrefs.Save.
-	GameObject temp = GameObject.Find("Elevator01");
-	GameObject temp2 = GameObject.Find("Elevator02");
-	GameObject temp3 = GameObject.Find("Elevator03");
-	PlayerPrefs.SetFloat("elevator01height", temp.transform.position.y);
-	PlayerPrefs.SetFloat("elevator02height", temp2.transform.position.y);
-	PlayerPrefs.SetFloat("elevator03height", temp3.transform.position.y);
+	GameObject elevator01 = GameObject.Find("Elevator01");
+	GameObject elevator02 = GameObject.Find("Elevator02");
+	GameObject elevator03 = GameObject.Find("Elevator03");
+	PlayerPrefs.SetFloat("elevator01height", elevator01.transform.position.y);
+	PlayerPrefs.SetFloat("elevator02height", elevator02.transform.position.y);
+	PlayerPrefs.SetFloat("elevator03height", elevator03.transform.position.y);
 	
 	if (settingsFPS){
 		PlayerPrefs.SetInt("settingsFPS", 1);

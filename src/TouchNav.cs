@@ -75,7 +75,7 @@ public partial class TouchNav : MonoBehaviour
 
 	private Renderer[] allRenderers;
 
-	private GameObject tGO;
+	private GameObject visualMenu;
 
 	public TouchNav()
 	{
@@ -212,8 +212,8 @@ public partial class TouchNav : MonoBehaviour
 			// movement code below.
 			if (buttonMenu.HitTest(touch.position) && touch.phase == TouchPhase.Ended)
 			{
-				tGO = GameObject.Find("VisualMenu");
-				allRenderers = tGO.GetComponentsInChildren<Renderer>();
+				visualMenu = GameObject.Find("VisualMenu");
+				allRenderers = visualMenu.GetComponentsInChildren<Renderer>();
 				int j = 0;
 				Renderer[] renderers = allRenderers;
 				int count = renderers.Length;
