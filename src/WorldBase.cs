@@ -1,5 +1,4 @@
 using System;
-using System.Reflection.Emit;
 using UnityEngine;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
